@@ -24,6 +24,7 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
         public string LinkText { get; private set; }
     }
 
+#pragma warning disable 67 // there is no task dialog here, so its events never fire
     public class TaskDialogCommandLink
     {
         public TaskDialogCommandLink(string name, string text)
