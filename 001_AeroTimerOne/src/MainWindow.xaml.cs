@@ -159,9 +159,9 @@ namespace AeroTimerOne
             {
                 JumpList jumplist = JumpList.CreateJumpList();
                 jumplist.AddUserTasks(
-                    new JumpListLink(System.Windows.Forms.Application.ExecutablePath, "Aero Timer Plus")
+                    new JumpListLink(System.Windows.Forms.Application.StartupPath + @"\AeroTimerPlus.exe", "Aero Timer Plus")
                     {
-                        IconReference = new Microsoft.WindowsAPICodePack.Shell.IconReference(System.Windows.Forms.Application.ExecutablePath, 0)
+                        IconReference = new Microsoft.WindowsAPICodePack.Shell.IconReference(System.Windows.Forms.Application.StartupPath + @"\AeroTimerPlus.exe", 0)
                     },
                     new JumpListLink(System.Windows.Forms.Application.StartupPath + @"\AeroTimerOne.exe", "Aero Timer One")
                     {
