@@ -115,10 +115,10 @@ public class UpdaterTests
     [Theory]
     [InlineData("1.0.0.1", true)]
     [InlineData("1.0.0.0", false)]
-    [InlineData("0.9", false)]
+    [InlineData("2.0 beta", true)]
     public void NeedUpdateOnlyForANewerVersion(string remote, bool needUpdate)
     {
-        // EntryHost's version is 1.0.0.0.
+        // EntryHost's version is 1.0.0.0; a version that does not parse is compared as text.
         int port = freePort();
         using (serve(port, infoXml(remote)))
         {
