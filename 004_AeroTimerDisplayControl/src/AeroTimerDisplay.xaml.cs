@@ -147,9 +147,8 @@ namespace AeroTimerDisplayControl
                 refreshTaskbar();
                 return;
             }
-            TimerAction action = Action;
             CancelTiming();
-            switch (action)
+            switch (Action)
             {
                 case TimerAction.Remind:
                     MessageBox.Show("计时结束，时间到了！", "Aero Timer");
