@@ -64,7 +64,7 @@ namespace AeroTimerDisplayControl
                 if (value)
                     RefreshPeekOffset();
                 if (value || wasShown)
-                    refreshTaskbar();
+                    refreshTaskbar(wasShown);
             }
         }
 
@@ -193,9 +193,10 @@ namespace AeroTimerDisplayControl
             return window.TaskbarItemInfo;
         }
 
-        private void refreshTaskbar()
+        /// <summary>Only the shown display writes the shared TaskbarItemInfo; one that was shown clears it once.</summary>
+        private void refreshTaskbar(bool wasShown = false)
         {
-            TaskbarItemInfo info = taskbarItemInfo();
+            TaskbarItemInfo info = displayInTaskbar || wasShown ? taskbarItemInfo() : null;
             if (info == null)
                 return;
             if (displayInTaskbar && TimerEnabled)
