@@ -61,12 +61,14 @@ namespace AeroTimerOne
         public void ShowMenu()
         {
             // ContextMenu.Show needs a created control to position against, so a zero-size visible
-            // control is made just for that.
+            // control is made just for that. The chosen item's command is posted to that control,
+            // so its disposal is queued behind it rather than done at once.
             Control c = new Control();
             c.Size = new Size(0, 0);
             c.Visible = true;
             c.CreateControl();
             notifyIcon.ContextMenu.Show(c, Cursor.Position);
+            c.BeginInvoke(new MethodInvoker(c.Dispose));
             c = null;
         }
 

@@ -2,9 +2,9 @@
  * Hosts the timer display control in a window that snaps to screen edges, and saves and restores
  * the control's state through the user settings. Window_Loaded drives startup: settings load, the
  * tray icon appears, taskbar features are set up and a weekly update check may start. On suspend
- * the state is saved and the timer cancelled, and about one second after the next unlock the
- * settings are reloaded; needWakeup carries that pending reload between the two system event
- * handlers.
+ * the state is saved and the timer cancelled, and on resume (or about one second after the next
+ * unlock) the settings are reloaded; needWakeup carries that pending reload between the system
+ * event handlers.
  */
 using System;
 using System.Windows;
@@ -44,23 +44,26 @@ namespace AeroTimerOne
 
         /// <summary>
         /// Clamps the window to the work area when it comes within snapMargin of an edge. With
-        /// margin 10, width 300 and a 1920-wide work area, Left 1615 gives 1615+300+10 = 1925 &gt;
-        /// 1920, so Left becomes 1620 and the buttons move to the left side; Left 5 becomes 0.
+        /// margin 10, width 300 and a 1920-wide work area starting at 0, Left 1615 gives
+        /// 1615+300+10 = 1925 &gt; 1920, so Left becomes 1620 and the buttons move to the left
+        /// side; Left 5 becomes 0.
         /// </summary>
         private void snapToBorder(int snapMargin)
         {
             if (this.WindowState != WindowState.Normal) return;
 
-            double workingAreaWidth, workingAreaHeight;
+            double workingAreaLeft, workingAreaTop, workingAreaWidth, workingAreaHeight;
 
+            workingAreaLeft = System.Windows.SystemParameters.WorkArea.Left;
+            workingAreaTop = System.Windows.SystemParameters.WorkArea.Top;
             workingAreaWidth = System.Windows.SystemParameters.WorkArea.Width; ;
             workingAreaHeight = System.Windows.SystemParameters.WorkArea.Height;
 
-            if (this.Left < snapMargin) this.Left = 0;
-            if (this.Top < snapMargin) this.Top = 0;
-            if (workingAreaWidth < this.Left + this.Width + snapMargin)
+            if (this.Left < workingAreaLeft + snapMargin) this.Left = workingAreaLeft;
+            if (this.Top < workingAreaTop + snapMargin) this.Top = workingAreaTop;
+            if (workingAreaLeft + workingAreaWidth < this.Left + this.Width + snapMargin)
             {
-                this.Left = workingAreaWidth - this.Width;
+                this.Left = workingAreaLeft + workingAreaWidth - this.Width;
                 // At the right edge the button column is switched to the window's left side;
                 // anywhere else it sits on the right.
                 moveToolButtons(false);
@@ -68,8 +71,8 @@ namespace AeroTimerOne
             else
                 moveToolButtons(true);
 
-            if (workingAreaHeight < this.Top + this.Height + snapMargin)
-                this.Top = workingAreaHeight - this.Height;
+            if (workingAreaTop + workingAreaHeight < this.Top + this.Height + snapMargin)
+                this.Top = workingAreaTop + workingAreaHeight - this.Height;
         }
 
         private void moveToolButtons(bool onRight)
@@ -140,7 +143,7 @@ namespace AeroTimerOne
             // Listen to windows session and power change event.
             // 当操作系统超过待机权力时触发，定时操作运行中时，休眠可能导致定时器Invalidated 或 Interrupted。
             // 如果存在这种情况，我们需要用代码修正这种不足。
-            // 在操作系统解除休眠状态后，会触发“操作系统解除锁定”。我们在些引发修正操作。
+            // 在操作系统解除休眠状态（唤醒，或其后的“操作系统解除锁定”）时，我们引发修正操作。
             Microsoft.Win32.SystemEvents.SessionSwitch +=
                 new Microsoft.Win32.SessionSwitchEventHandler(
                     SystemEvents_SessionSwitch);
@@ -219,8 +222,8 @@ namespace AeroTimerOne
             else
                 aeroTimerDisplay.ShowActiveTimerWindow();
 
-            // Skipped during a reload after sleep, so the reload after unlock does not minimise
-            // the window that doAtSessionUnlock has just shown.
+            // Skipped during a reload after sleep, so that reload does not minimise the window
+            // (after unlock, doAtSessionUnlock has just shown it).
             if (Properties.Settings.Default.StartAsMini && !needWakeup)
             {
                 this.WindowState = WindowState.Minimized;
@@ -235,8 +238,8 @@ namespace AeroTimerOne
         }
 
         /// <summary>
-        /// Set on suspend and cleared after the unlock reload; while set, CanceledTiming skips
-        /// saving and loadSettings skips starting minimised.
+        /// Set on suspend and cleared after the reload on resume or unlock; while set,
+        /// CanceledTiming skips saving and loadSettings skips starting minimised.
         /// </summary>
         private bool needWakeup = false;
 
@@ -251,6 +254,12 @@ namespace AeroTimerOne
                 saveSettings();
                 needWakeup = true;
                 aeroTimerDisplay.CancelTiming(); // In case 睡眠/唤醒 issue
+            }
+            // A wake-up without a password brings no unlock, so the saved state is reloaded here.
+            else if (e.Mode == Microsoft.Win32.PowerModes.Resume && needWakeup)
+            {
+                loadSettings();
+                needWakeup = false;
             }
         }
 
