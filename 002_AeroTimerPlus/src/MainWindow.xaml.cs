@@ -336,6 +336,12 @@ namespace AeroTimerPlus
                 foreach (AeroTimerDisplay timerDisplay in timerDisplayArray)
                     timerDisplay.CancelTiming();
             }
+            // A wake-up without a password brings no unlock, so the timers are reloaded here.
+            else if (e.Mode == Microsoft.Win32.PowerModes.Resume && needWakeup)
+            {
+                loadAllTimerStatus();
+                needWakeup = false;
+            }
         }
 
         void SystemEvents_SessionSwitch(object sender, Microsoft.Win32.SessionSwitchEventArgs e)
