@@ -136,6 +136,10 @@ namespace YUpdater
                 }
                 
             }
+            finally
+            {
+                wc.Dispose();
+            }
             
         }
         public void CopyGetURLToClipboard()
