@@ -40,13 +40,13 @@ namespace AeroTimerOne
             }
         }
 
-        private void GlassWindow_AeroGlassCompositionChanged(object sender, AeroGlassCompositionChangedEvenArgs e)
+        private void GlassWindow_AeroGlassCompositionChanged(object sender, AeroGlassCompositionChangedEventArgs e)
         {
             // Reacts to glass being switched on or off while the window is open.
             if (e.GlassAvailable)
             {
                 SetAeroGlassTransparency();
-                ResetAreoGlass();
+                ResetAeroGlass();
             }
             else
                 Background = SystemColors.GradientActiveCaptionBrush;

@@ -639,12 +639,12 @@ namespace AeroTimerPlus
 
 		#region signals from the control
 
-        private void GlassWindow_AeroGlassCompositionChanged(object sender, AeroGlassCompositionChangedEvenArgs e)
+        private void GlassWindow_AeroGlassCompositionChanged(object sender, AeroGlassCompositionChangedEventArgs e)
         {
             if (e.GlassAvailable)
             {
                 this.SetAeroGlassTransparency();
-                this.ResetAreoGlass();
+                this.ResetAeroGlass();
             }
             else
             {

@@ -21,9 +21,9 @@ namespace Microsoft.WindowsAPICodePack.Shell
         public int ResourceId { get; private set; }
     }
 
-    public class AeroGlassCompositionChangedEvenArgs : EventArgs
+    public class AeroGlassCompositionChangedEventArgs : EventArgs
     {
-        public AeroGlassCompositionChangedEvenArgs(bool available)
+        public AeroGlassCompositionChangedEventArgs(bool available)
         {
             GlassAvailable = available;
         }
@@ -34,7 +34,7 @@ namespace Microsoft.WindowsAPICodePack.Shell
     public class GlassWindow : Window
     {
 #pragma warning disable 67 // no glass here, so composition never changes
-        public event EventHandler<AeroGlassCompositionChangedEvenArgs> AeroGlassCompositionChanged;
+        public event EventHandler<AeroGlassCompositionChangedEventArgs> AeroGlassCompositionChanged;
 #pragma warning restore 67
 
         public bool AeroGlassCompositionEnabled
@@ -47,7 +47,7 @@ namespace Microsoft.WindowsAPICodePack.Shell
             Background = Brushes.Transparent;
         }
 
-        public void ResetAreoGlass()
+        public void ResetAeroGlass()
         {
         }
     }
