@@ -56,7 +56,7 @@ namespace AeroTimerOne
 
             workingAreaLeft = System.Windows.SystemParameters.WorkArea.Left;
             workingAreaTop = System.Windows.SystemParameters.WorkArea.Top;
-            workingAreaWidth = System.Windows.SystemParameters.WorkArea.Width; ;
+            workingAreaWidth = System.Windows.SystemParameters.WorkArea.Width;
             workingAreaHeight = System.Windows.SystemParameters.WorkArea.Height;
 
             if (this.Left < workingAreaLeft + snapMargin) this.Left = workingAreaLeft;
@@ -205,8 +205,7 @@ namespace AeroTimerOne
 
             if (Properties.Settings.Default.AeroTimer != null)
             {
-                TimerSetting timerSetting = new TimerSetting();
-                timerSetting = Properties.Settings.Default.AeroTimer;
+                TimerSetting timerSetting = Properties.Settings.Default.AeroTimer;
                 timerSetting.Restore(this.aeroTimerDisplay);
 
                 // A timer that was running when saved continues; otherwise ShowActiveTimerWindow
