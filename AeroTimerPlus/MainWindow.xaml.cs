@@ -259,11 +259,11 @@ namespace AeroTimerPlus
 
             foreach (var timerDisplay in timerDisplayArray)
             {
-                timerDisplay.DisplayInTaskbarClick += (this.displayInTaskbarClick);
-                timerDisplay.FindTimerToDisplayProgress += (this.aeroTimerDisplay_FindTimerToDisplayProgress);
-                timerDisplay.NewTimerActived += (this.aeroTimerDisplay_NewTimerActived);
-                timerDisplay.CanceledShutdown += (this.aeroTimerDisplay_CanceledShutdown);
-                timerDisplay.CanceledTiming += (this.aeroTimerDisplay_CanceledTiming);
+                timerDisplay.DisplayInTaskbarClick += this.displayInTaskbarClick;
+                timerDisplay.FindTimerToDisplayProgress += this.aeroTimerDisplay_FindTimerToDisplayProgress;
+                timerDisplay.NewTimerActived += this.aeroTimerDisplay_NewTimerActived;
+                timerDisplay.CanceledShutdown += this.aeroTimerDisplay_CanceledShutdown;
+                timerDisplay.CanceledTiming += this.aeroTimerDisplay_CanceledTiming;
             }
 
 
@@ -591,17 +591,17 @@ namespace AeroTimerPlus
         private void autoSelectTimerToDisplayInTaskbar()
         {
             int index = 0;
-            int indextemp = -1;
-            DateTime minTimeSpan = DateTime.Now.AddYears(1000);
+            int earliestIndex = -1;
+            DateTime earliestTimeUpTime = DateTime.Now.AddYears(1000);
 
             foreach (AeroTimerDisplay timer in timerDisplayArray)
             {
                 if (timer.TimerEnabled)
                 {
-                    if ((minTimeSpan - timer.TimeUpTime).TotalSeconds > 0)
+                    if ((earliestTimeUpTime - timer.TimeUpTime).TotalSeconds > 0)
                     {
-                        minTimeSpan = timer.TimeUpTime;
-                        indextemp = index;
+                        earliestTimeUpTime = timer.TimeUpTime;
+                        earliestIndex = index;
                     }
                 }
 
@@ -609,9 +609,9 @@ namespace AeroTimerPlus
                 index++;
             }
 
-            if (indextemp != -1)
+            if (earliestIndex != -1)
             {
-                timerDisplayArray[indextemp].DisplayInTaskbar = true;
+                timerDisplayArray[earliestIndex].DisplayInTaskbar = true;
             }
 
         }
