@@ -39,7 +39,7 @@ namespace YUpdater
         public void CheckUpdate()
         {
             
-            Directory.CreateDirectory(System.IO.Path.GetTempPath() + @"YUpdater\");
+            Directory.CreateDirectory(UpdaterWorkingPath);
             Thread updater_thread = new Thread(downloadXML);
             updater_thread.IsBackground = true;
             updater_thread.Start();
