@@ -80,20 +80,20 @@ namespace AeroTimerOne
             // The two layouts mirror each other: the display border keeps a 26-unit gap on the
             // side where the buttons sit, and the button panel leaves 212 units on the side the
             // display fills.
-            Thickness level, verticle;
+            Thickness displayMargin, buttonsMargin;
             if (onRight)
             {
-                level = new Thickness(8, 8, 26, 8);
-                verticle = new Thickness(212, 7, 1, 6);
+                displayMargin = new Thickness(8, 8, 26, 8);
+                buttonsMargin = new Thickness(212, 7, 1, 6);
             }
             else
             {
-                level = new Thickness(26, 8, 8, 8);
-                verticle = new Thickness(1, 7, 212, 6);
+                displayMargin = new Thickness(26, 8, 8, 8);
+                buttonsMargin = new Thickness(1, 7, 212, 6);
             }
 
-            this.border_aeroTimerDisplay.Margin = level;
-            this.stackPanel_buttons.Margin = verticle;
+            this.border_aeroTimerDisplay.Margin = displayMargin;
+            this.stackPanel_buttons.Margin = buttonsMargin;
         }
 
         private void Window_LocationChanged(object sender, EventArgs e)
